@@ -12,8 +12,8 @@ public class CannonController : MonoBehaviour
 
     void FixedUpdate()
     {
-        // Check if the cannon is targeting the player
-        if (PlayerController.cannonTarget)
+        // Check if the cannon is targeting the player, or has the last crow of a volley to fire
+        if (PlayerController.cannonTarget || PlayerController.crowLaunch)
         {
             // Atan2 gives the angle measured from the +x axis, so the cannon's local right side
             // has to face the target.
