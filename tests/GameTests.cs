@@ -63,7 +63,7 @@ public class GameTests
             screen = Host.Command("wait 0.02");
             foreach (GameObject thing in Engine.sceneObjects.Where(o => o.name.EndsWith("(Clone)") && seen.Add(o)))
             {
-                spawns.Add((Engine.scene == "Gameplay" ? Song : 0, thing, thing.transform.position));
+                spawns.Add((Song, thing, thing.transform.position));
             }
         }
         return screen;
