@@ -29,8 +29,8 @@ namespace UnityEngine
         internal bool Overlaps(Collider2D other)
         {
             Vector3 distance = transform.position - other.transform.position;
-            return Math.Abs(distance.x) < (HalfSize(this).x + HalfSize(other).x)
-                && Math.Abs(distance.y) < (HalfSize(this).y + HalfSize(other).y);
+            Vector2 mine = HalfSize(this), theirs = HalfSize(other);
+            return Math.Abs(distance.x) < mine.x + theirs.x && Math.Abs(distance.y) < mine.y + theirs.y;
         }
 
         static Vector2 HalfSize(Collider2D collider)
