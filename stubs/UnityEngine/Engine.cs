@@ -121,7 +121,7 @@ namespace UnityEngine
 
         static List<T> Each<T>()
         {
-            return objects.ToList().SelectMany(o => o.GetComponents<T>()).ToList();
+            return objects.SelectMany(o => o.GetComponents<T>()).ToList();
         }
 
         /// <summary>Unity calls these methods though they are private.</summary>
