@@ -34,10 +34,10 @@ public class Cannon1Loc : MonoBehaviour
             {
                 transform.Translate(new Vector3(dir, 0, 0) * Time.deltaTime, Space.World);
 
-                Vector2 pos = rb2d.position;
-                // Flipping without clamping can leave the cannon past the edge for several steps,
-                // flipping each time, until it moves back inside.
-                if (pos.x < (-cannonX) || rb2d.position.x > cannonX)
+                // The transform is read rather than the body, which only catches up with Translate
+                // on the next physics step, so one flip turns the cannon back inside the edge.
+                Vector2 pos = transform.position;
+                if (pos.x < (-cannonX) || pos.x > cannonX)
                 {
                     dir = (dir * -1);
                 }

@@ -40,8 +40,9 @@ public class menuScript : MonoBehaviour
         this.quitText = this.quitText.GetComponent<Button>();
         this.colorSelectionText = this.colorSelectionText.GetComponent<Button>();
 
-        // The balloon is default red
-        balloon.GetComponent<Image>().color = Color.red;
+        // The balloon is default red, or the colour chosen earlier in the session
+        balloon.GetComponent<Image>().color =
+            menuScript.color == default(Color) ? Color.red : menuScript.color;
 
         // Display the score
         highScoreText.text = "HIGH SCORE: " + menuScript.highScore.ToString();
@@ -65,6 +66,7 @@ public class menuScript : MonoBehaviour
         // quitPress and noPress only flip the buttons' enabled flags; the canvases stay as they
         // are.
         instructionText.enabled = false;
+        colorSelectionText.enabled = false;
         quitText.enabled = false;
     }
 
@@ -76,6 +78,7 @@ public class menuScript : MonoBehaviour
         // Turn on the text buttons again
         playText.enabled = true;
         instructionText.enabled = true;
+        colorSelectionText.enabled = true;
         quitText.enabled = true;
     }
 

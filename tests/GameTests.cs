@@ -82,7 +82,7 @@ public class GameTests
         Assert.Equal(start, Host.Command("click backText"));
         Assert.StartsWith("nothing was clicked", Host.Command("click okayText"));
 
-        const string quitBox = "== Menu\nstartMenu: highScoreText \"HIGH SCORE: 0\" | [colorSelectionText]\nquitMenu: [yes] | [no]";
+        const string quitBox = "== Menu\nstartMenu: highScoreText \"HIGH SCORE: 0\"\nquitMenu: [yes] | [no]";
         Assert.Equal(quitBox, Host.Command("click quitText"));
         Assert.Equal("nothing was clicked\n" + quitBox, Host.Command("click playText"));
         Assert.Equal(start, Host.Command("click no"));
@@ -104,6 +104,9 @@ public class GameTests
         Assert.Equal("== openingCutScene\ntwo: balloon2 blue | [next2]", Host.Command("click next1"));
         Assert.Equal("== openingCutScene\nthree: balloon3 blue | [play]", Host.Command("click next2"));
         Assert.Contains("balloon (0.00, 0.00) blue alpha 1.00", Host.Command("click play"));
+
+        // Back at the menu, the preview shows the colour still in force.
+        Assert.Contains("colorSelectScreen: balloon blue |", Play("click colorSelectionText"));
     }
 
     [Fact]
