@@ -9,15 +9,9 @@ namespace UnityEngine
     {
         public Vector2 velocity;
 
-        public Vector2 position
-        {
-            get => transform.position;
-            set => transform.position = value;
-        }
-
         public void MovePosition(Vector2 position)
         {
-            this.position = position;
+            transform.position = position;
         }
     }
 
