@@ -212,10 +212,8 @@ public class PlayerController : MonoBehaviour
         rb2d.MovePosition(windowBounds);
 
         // Launch a crow if time is correct
-        if (this.crowIterator < 80)
+        if (this.crowIterator < crowTrigger.Length)
         {
-            // The bound 80 must equal crowTrigger's length; a larger value reads past the end of
-            // the array.
             if (Time.time - this.songStart - crowTrigger[this.crowIterator] >= 0)
             {
                 crowSpawn();
@@ -223,17 +221,15 @@ public class PlayerController : MonoBehaviour
         }
 
         // Spawn the helium if time is correct
-        if (this.heliumIterator < 5)
+        if (this.heliumIterator < heliumTrigger.Length)
         {
-            // The bound 5 must equal heliumTrigger's length.
             if (Time.time - this.songStart - heliumTrigger[this.heliumIterator] >= 0)
             {
                 heliumSpawn();
             }
         }
 
-        // The bound 33 must equal gooseTrigger's length.
-        if (this.gooseIterator < 33)
+        if (this.gooseIterator < gooseTrigger.Length)
         {
             if (Time.time - this.songStart - gooseTrigger[this.gooseIterator] >= 0)
             {
@@ -242,9 +238,8 @@ public class PlayerController : MonoBehaviour
         }
 
         // Spawn the plane if time is correct
-        if (this.planeIterator < 6)
+        if (this.planeIterator < planeTrigger.Length)
         {
-            // The bound 6 must equal planeTrigger's length.
             if (Time.time - this.songStart - planeTrigger[this.planeIterator] >= 0)
             {
                 planeSpawn();
@@ -252,9 +247,8 @@ public class PlayerController : MonoBehaviour
         }
 
         // Spawn the cloud if time is correct
-        if (cloudIterator < 64)
+        if (cloudIterator < cloudTrigger.Length)
         {
-            // The bound 64 must equal cloudTrigger's length.
             if (Time.time - this.songStart - cloudTrigger[cloudIterator] >= 0)
             {
                 cloudSpawn();
