@@ -20,7 +20,7 @@ public class CannonController : MonoBehaviour
             Vector3 dir = target.transform.position - transform.position;
 
             //calculate angle in degrees
-            float angleDeg = Mathf.Atan2(dir.y, dir.x) * (180 / Mathf.PI);
+            float angleDeg = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 
             //rotate object to look at target
             transform.rotation = Quaternion.Euler(0, 0, angleDeg);
@@ -31,12 +31,9 @@ public class CannonController : MonoBehaviour
                 // set offset amount
                 Vector3 forwardOffset = new Vector3(2, 0, 0);
 
-                // get rotation
-                Quaternion quatOffset = (transform.rotation);
-
                 // Two units along the aimed direction, so the crow spawns in front of the barrel
                 // instead of inside it.
-                Vector3 posOffset = ((transform.position) + (quatOffset * forwardOffset));
+                Vector3 posOffset = transform.position + transform.rotation * forwardOffset;
 
                 // Instantiate the crow
                 Instantiate(crow, new Vector3(posOffset.x, posOffset.y, 0),
