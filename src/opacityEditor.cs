@@ -29,7 +29,7 @@ public class opacityEditor : MonoBehaviour
             else
             {
                 this.speed = 1;
-                sprite.color = new Color(1f, 1f, 1f, 1);
+                sprite.color = Color.white;
                 PlayerController.fadeCheck = false;
             }
         }
